@@ -1,0 +1,41 @@
+using System;
+using System.Security.Cryptography;
+using UnityEngine;
+
+public class CryptoRandom : RandomNumberGenerator {
+	private static RandomNumberGenerator r;
+
+	public CryptoRandom() {
+		r = RandomNumberGenerator.Create();
+	}
+
+	public override void GetNonZeroBytes(byte[] data) {
+		r.GetNonZeroBytes(data);
+	}
+
+	public override void GetBytes(byte[] buffer)  { 
+		r.GetBytes(buffer);
+	}
+
+	/// <summary>
+	/// Returns a value from 0 to 1, both ends included.
+	/// </summary>
+	public double NextDouble() {
+		byte[] b = new byte[4];
+		r.GetBytes(b);
+		return (double)BitConverter.ToUInt32(b, 0) / uint.MaxValue;
+	}
+
+	public int Next(int minValue, int maxValue) {
+		// Scales by (maxValue - minValue - 1) and rounds: Next(0, 10) gives 0..9.
+		return (int)Mathf.Round((float)NextDouble() * (maxValue - minValue -1)) + minValue;
+	}
+
+	public int Next() {
+		return this.Next(0, Int32.MaxValue);
+	}
+
+	public int Next(int maxValue) {
+		return this.Next(0, maxValue);
+	}
+}
