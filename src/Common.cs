@@ -9,6 +9,10 @@ public class Common {
 		return appVersion;
 	}
 
+	public static void DebugLog(LogType type, string message) {
+		Debug.Log(string.Format("[{0}] {1}", type, message));
+	}
+
 	/// <summary>
 	/// Wraps a label at word breaks so line n ends before labelLimit * n characters; labels within
 	/// the limit come back unchanged.

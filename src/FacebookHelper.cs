@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Static wrapper over the Facebook SDK; calls made before init or login are queued in execMethod

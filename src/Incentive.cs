@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Facebook;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VolumetricLines;
 
 /// <summary>
 /// Holds store pack details set from code, so the fields are hidden from the inspector.

@@ -497,7 +497,7 @@ namespace i18n {
 	/// Static lookup shared by the whole game. There is no locking, so a first access from several
 	/// threads at once may load the table more than once.
 	/// </summary>
-	internal class I18n {
+	internal static class I18n {
 		
 		/// <summary>
 		/// Holds the language read from the saved settings on first load. setLanguageResources
@@ -569,7 +569,7 @@ namespace i18n {
 		/// plain key always wins over its plural forms: __("score_int", 12) reads "score_int"
 		/// directly and gives "Score: 12".
 		/// </summary>
-		public static string __(string key, params object[] args) {
+		public static string __(this string key, params object[] args) {
 			string val = "#" + key;
 			
 			// ContainsKey followed by the indexer performs two lookups. This is harmless because
