@@ -214,8 +214,7 @@ public class FacebookHelper {
 			string data = "{}";
 			string to = string.Empty;
 			string[] suggestedFriends = (to == string.Empty) ? null : to.Split(',');
-			// The SDK is given Callback, not the callback argument.
-			FB.AppRequest(msg, null, excludedIds, suggestedFriends, data, title, Callback);
+			FB.AppRequest(msg, null, excludedIds, suggestedFriends, data, title, callback);
 		}
 	}
 	

@@ -197,6 +197,7 @@ public class Incentive : IncentiveFormat {
 			// Any subtype other than a like falls through to inviting friends.
 			default:
 				// Request With All Friends
+				FacebookHelper.friendInviteIncentiveId = id;
 				FacebookHelper.InviteFriends( FacebookHelper.InviteNFriendCallback );
 				break;
 			}
@@ -222,9 +223,7 @@ public class Incentive : IncentiveFormat {
 		createdAtVersion = i.createdAtVersion;
 		updatedAtVersion = i.updatedAtVersion;
 		deletedAtVersion = i.deletedAtVersion;
-		// Goes through the setter, so only a value of exactly 1 is kept when this instance starts
-		// at zero.
-		execCount = i.execCount;
+		_execCount = i.execCount;
 		execCountByVersion = i.execCountByVersion;
 	}
 

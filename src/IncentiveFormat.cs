@@ -19,7 +19,7 @@ public class IncentiveFormat {
 	public int currency;
 	[XmlElement("l")]
 	public int lifetime;
-	[XmlElement("rp")]
+	[XmlIgnore]
 	public List< KeyValuePair<string, object > > remoteParam;
 	/// <summary>
 	/// -1 means no order was given.
@@ -38,8 +38,23 @@ public class IncentiveFormat {
 	public string deletedAtVersion;
 	[XmlElement("ex")]
 	public int execCount;
-	[XmlElement("exV")]
+	[XmlIgnore]
 	public List<KeyValuePair<string, int> > execCountByVersion;
+
+	/// <summary>
+	/// KeyValuePair's Key and Value are read-only, so the serializer would write empty pairs; the
+	/// lists are saved through these copies instead, under the same element names.
+	/// </summary>
+	[XmlElement("rp")]
+	public XmlPair<object>[] remoteParamXml {
+		get { return XmlPair<object>.From(remoteParam); }
+		set { remoteParam = XmlPair<object>.To(value); }
+	}
+	[XmlElement("exV")]
+	public XmlPair<int>[] execCountByVersionXml {
+		get { return XmlPair<int>.From(execCountByVersion); }
+		set { execCountByVersion = XmlPair<int>.To(value); }
+	}
 
 
 	/// <summary>
@@ -49,5 +64,18 @@ public class IncentiveFormat {
 	{
 		return string.Format ("id : {0}; description : {1}; reward : {2}; type : {3}; param count : {4}", 
 		                      id, description, reward, type, remoteParam.Count);
+	}
+}
+
+public class XmlPair<T> {
+	public string Key;
+	public T Value;
+
+	public static XmlPair<T>[] From(List<KeyValuePair<string, T>> pairs) {
+		return pairs == null ? null : pairs.ConvertAll(p => new XmlPair<T> { Key = p.Key, Value = p.Value }).ToArray();
+	}
+
+	public static List<KeyValuePair<string, T>> To(XmlPair<T>[] pairs) {
+		return pairs == null ? null : new List<XmlPair<T>>(pairs).ConvertAll(p => new KeyValuePair<string, T>(p.Key, p.Value));
 	}
 }
