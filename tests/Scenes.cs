@@ -335,7 +335,7 @@ public static class Scenes {
 		KiwiScript kiwi = holder.AddComponent<KiwiScript>();
 		kiwi.kType = type;
 		kiwi.tutorialMode = tutorial;
-		kiwi.shadowRenderer = make("Shadow").AddComponent<SpriteRenderer>();
+		kiwi.shadowRenderer = make("Kiwi_shadow").AddComponent<SpriteRenderer>();
 		kiwi.shadowRenderer.transform.parent = holder.transform;
 		kiwi.puffPrefab = kiwi.puff = Host.Prefab("Puff");
 		kiwi.puff.AddComponent<ParticleSystem>();

@@ -127,9 +127,13 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Drops every object, prefab, pending load and recorded state of the engine.
+		/// Destroys every object, as at quit, and drops the prefabs, pending loads and recorded
+		/// state of the engine.
 		/// </summary>
 		public static void Reset() {
+			foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToList()) {
+				DestroyNow(go);
+			}
 			objects = new List<GameObject>();
 			destroys.Clear();
 			loads.Clear();

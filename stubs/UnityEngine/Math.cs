@@ -237,8 +237,8 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// Seedable generator; int Range excludes its top, gives the bound when both are equal and
-	/// swaps reversed bounds.
+	/// Seedable generator; int Range never gives max unless both bounds are equal, and reversed
+	/// bounds are swapped, so Range(0, -1) gives 0.
 	/// </summary>
 	public static class Random {
 		static System.Random rng = new System.Random();
@@ -254,7 +254,7 @@ namespace UnityEngine {
 				return min;
 			}
 			if (max < min) {
-				int t = min; min = max; max = t;
+				return min - rng.Next(min - max);
 			}
 			return rng.Next(min, max);
 		}
