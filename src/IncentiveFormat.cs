@@ -76,6 +76,6 @@ public class XmlPair<T> {
 	}
 
 	public static List<KeyValuePair<string, T>> To(XmlPair<T>[] pairs) {
-		return pairs == null ? null : new List<XmlPair<T>>(pairs).ConvertAll(p => new KeyValuePair<string, T>(p.Key, p.Value));
+		return new List<XmlPair<T>>(pairs ?? new XmlPair<T>[0]).ConvertAll(p => new KeyValuePair<string, T>(p.Key, p.Value));
 	}
 }

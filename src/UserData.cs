@@ -310,6 +310,7 @@ public class UserData : MonoBehaviour {
 				// game, until Reset.
 				if(HighScore != 0 || (HighScore == 0 && tmpScore > 15)) {
 					bestScoreAchieved = true;
+					HighScore = tmpScore;
 					FacebookHelper.postHighScore();
 				}
 			}
