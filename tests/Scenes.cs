@@ -38,6 +38,8 @@ public static class Scenes {
 		RemoteConfigHelper.Incentives = null;
 		SetStatic(typeof(RemoteConfigHelper), "requestingSettingOnParse", false);
 		SetStatic(typeof(KiwiSlicer), "instance", null);
+		SetStatic(typeof(MessageScript), "didValid", null);
+		SetStatic(typeof(i18n.I18n), "_rsx", null);
 		Host.SceneLoaded = Build;
 		RegisterPrefabs();
 	}
@@ -52,6 +54,15 @@ public static class Scenes {
 	public static void Boot() {
 		Application.LoadLevel("Init");
 		Host.RunUntil(() => Application.loadedLevelName == "HomeScreen", 20);
+		WaitForCloud();
+	}
+
+	/// <summary>
+	/// The cloud's answer comes back on another thread, as on a device: waits for it.
+	/// </summary>
+	public static void WaitForCloud() {
+		FieldInfo busy = typeof(RemoteConfigHelper).GetField("requestingSettingOnParse", BindingFlags.Static | BindingFlags.NonPublic);
+		Xunit.Assert.True(System.Threading.SpinWait.SpinUntil(() => !(bool)busy.GetValue(null), 5000));
 	}
 
 	/// <summary>
@@ -256,6 +267,7 @@ public static class Scenes {
 		button.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
 		button.AddComponent<tk2dUIItem>();
 		button.AddComponent<IncentiveScript>().ShowCase = showCase;
+		Buy();
 	}
 
 	/// <summary>
@@ -388,6 +400,7 @@ public static class Scenes {
 		item.AddComponent<StoreItem>();
 		Part(item, "Label").AddComponent<TextMesh>();
 		GameObject button = Part(item, "BuyButton");
+		button.AddComponent<BoxCollider2D>();
 		button.AddComponent<tk2dUIItem>();
 		Part(button, "Label").AddComponent<TextMesh>();
 		Part(item, "Discount").AddComponent<tk2dTextMesh>();
