@@ -49,7 +49,6 @@ namespace UnityEngine {
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 		public Material sharedMaterial;
-		public Material material;
 		public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
 	}
 

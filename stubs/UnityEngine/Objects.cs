@@ -68,7 +68,6 @@ namespace UnityEngine {
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			return Host.Instantiate(original, position, rotation);
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original, null, null); }
 
 		public static Object[] FindObjectsOfType(Type type) { return Host.FindObjectsOfType(type).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Host.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -301,8 +300,6 @@ namespace UnityEngine {
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
 
-		public void StopAllCoroutines() { coroutines.Clear(); }
-
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
@@ -311,14 +308,13 @@ namespace UnityEngine {
 
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.Key == methodName); }
 	}
 
 	/// <summary>
 	/// Position, rotation and scale relative to the parent; setting the parent keeps the world
 	/// position, rotation and scale.
 	/// </summary>
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform _parent;
 		internal readonly List<Transform> children = new List<Transform>();
 
@@ -363,11 +359,6 @@ namespace UnityEngine {
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 localEulerAngles {
 			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler(value); }
@@ -406,7 +397,5 @@ namespace UnityEngine {
 		}
 
 		public Transform FindChild(string name) { return Find(name); }
-
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 }

@@ -7,16 +7,15 @@ using System.Linq;
 
 namespace UnityEngine {
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 	public enum SystemLanguage { Afrikaans, English, French, German, Japanese, Portuguese, Russian, Spanish, Unknown }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput }
+	public enum FullScreenMovieScalingMode { AspectFit }
 
 	public static class SleepTimeout {
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Time {
@@ -102,7 +101,6 @@ namespace UnityEngine {
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static readonly List<string> OpenedURLs = new List<string>();
-		public static bool quitRequested;
 
 		public static string persistentDataPath {
 			get {
@@ -120,12 +118,11 @@ namespace UnityEngine {
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.QueueLoad(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Host.QueueLoad(name, true); }
 		public static void OpenURL(string url) { OpenedURLs.Add(url); }
-		public static void Quit() { quitRequested = true; }
+		public static void Quit() { }
 
 		internal static void Reset() {
 			loadedLevelName = null;
 			OpenedURLs.Clear();
-			quitRequested = false;
 		}
 	}
 
@@ -159,7 +156,6 @@ namespace UnityEngine {
 		}
 
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void Save() {
 			File.WriteAllLines(loadedFrom ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"),
@@ -189,8 +185,6 @@ namespace UnityEngine {
 			string file = Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path));
 			return file == null ? null : Asset(file);
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
 		public static Object[] LoadAll(string path) {
 			string dir = Path.Combine(root, path);
@@ -230,13 +224,10 @@ namespace UnityEngine {
 		/// Exceptions thrown by scripts, which the engine logs and goes on from.
 		/// </summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static bool quiet = true;
-
-		public static void Log(object message) {
-			if (!quiet) {
-				Console.WriteLine(message);
-			}
-		}
+		/// <summary>
+		/// Log lines are dropped; errors and exceptions go to the error stream.
+		/// </summary>
+		public static void Log(object message) { }
 
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 

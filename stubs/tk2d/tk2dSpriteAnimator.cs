@@ -17,10 +17,6 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 		get { return currentClip; }
 	}
 
-	public bool Playing {
-		get { return playing; }
-	}
-
 	void Start() {
 		if (playAutomatically && !playing) {
 			Play();
