@@ -261,7 +261,7 @@ public class KiwiSlicer : MonoBehaviour {
 		Vector2 ab = b - a;
 		float t = 0f;
 		if(ab.magnitude > EPSILON) {
-			t = Mathf.Clamp(dot(center - a, ab) / (ab.magnitude * ab.magnitude), 0f, 1f);
+			t = Mathf.Clamp(Vector2.Dot(center - a, ab) / (ab.magnitude * ab.magnitude), 0f, 1f);
 		}
 		return Vector2.Distance(center, a + ab * t) <= Mathf.Abs(radius);
 	}
@@ -357,9 +357,5 @@ public class KiwiSlicer : MonoBehaviour {
 
 	static float cross(Vector2 a, Vector2 b) {
 		return a.x * b.y - a.y * b.x;
-	}
-
-	static float dot(Vector2 a, Vector2 b) {
-		return a.x * b.x + a.y * b.y;
 	}
 }
