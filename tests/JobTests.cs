@@ -62,6 +62,7 @@ public class StagePieceTests {
 		balloon.gameObject.AddComponent<BalloonColorScript>();
 
 		Host.Frames(31);
+		Assert.InRange(shine.transform.localEulerAngles.z, 1f, 359f);
 		shake.ShakeCamera();
 		Host.Frame();
 		Assert.NotEqual(Vector3.zero, shake.transform.position);
@@ -77,7 +78,6 @@ public class StagePieceTests {
 
 		Assert.Equal(Vector3.zero, shake.transform.position);
 		Assert.InRange(faded.color.a, 0.9f, 1f);
-		Assert.InRange(shine.transform.localEulerAngles.z, 1f, 359f);
 		Assert.Matches(@"^\d\d:\d\d$", timer.GetComponent<tk2dTextMesh>().text);
 		Assert.NotEqual("00:00", timer.GetComponent<tk2dTextMesh>().text);
 		Assert.NotEqual(Color.white, balloon.color);
