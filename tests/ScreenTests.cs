@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using i18n;
 using UnityEngine;
 using Xunit;
 
@@ -75,7 +76,7 @@ public class ScreenTests {
 		Assert.True(Host.RunUntil(() => CamX() == 0f, 60));
 
 		home.Share();
-		Assert.Contains("Feed:http://www.game-site.example|Try beating me on Kiwi Clapas!", FB.Requests);
+		Assert.Contains("Feed:http://www.game-site.example|" + "share_app_name".__(), FB.Requests);
 
 		home.Play();
 		home.Play();
@@ -289,7 +290,7 @@ public class ScreenTests {
 		Assert.False(UserData.instance.MusicON);
 		Assert.False(UserData.instance.SoundFXON);
 		pause.FacebookShareButtonPressed();
-		Assert.Contains("Feed:http://www.game-site.example|Try beating me on Kiwi Clapas!", FB.Requests);
+		Assert.Contains("Feed:http://www.game-site.example|" + "share_app_name".__(), FB.Requests);
 		Assert.Empty(Debug.Exceptions);
 	}
 

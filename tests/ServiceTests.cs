@@ -314,7 +314,7 @@ public class ServiceTests {
 		Scenes.Boot();
 		Scenes.WaitForCloud();
 		Object.FindObjectOfType<HomeScript>().Share();
-		Assert.Equal(new[] { "Init", "Login:public_profile, publish_actions", "Feed:" + Site + "|Try beating me on Kiwi Clapas!" }, FB.Requests);
+		Assert.Equal(new[] { "Init", "Login:public_profile, publish_actions", "Feed:" + Site + "|" + "share_app_name".__() }, FB.Requests);
 		Assert.True(FacebookHelper.logguedIn);
 		Assert.Null(FacebookHelper.execMethod);
 		Assert.Empty(Debug.Exceptions);
