@@ -167,7 +167,8 @@ public class BuyScript : MonoBehaviour {
 	void PurshaseDidFinish(){
 		print("PurshaseDidFinish");
 		MessageScript.didValid -= PurshaseDidFinish;
-		GameControllerScript gameC = GameObject.Find("GameController").GetComponent<GameControllerScript>();
+		GameObject gameObj = GameObject.Find("GameController");
+		GameControllerScript gameC = gameObj != null ? gameObj.GetComponent<GameControllerScript>() : null;
 		if(gameC != null) {
 			int killCount = gameC.kiwiCrushedCount;
 			UserData.instance.LifeCount -= killCount;

@@ -206,7 +206,7 @@ public class FacebookHelper {
 	}
 	
 	public static void InviteFriends(Facebook.FacebookDelegate callback){
-		if (isInitialized(InviteFriends, true)) {
+		if (isInitialized(() => InviteFriends(callback), true)) {
 			string excludedIds = "[\"app_non_users\"]";
 			string title = "invite title";
 			string msg = "invite message";

@@ -255,5 +255,6 @@ public class Incentive : IncentiveFormat {
 		UserData.instance.LifeCount += reward;
 		execCount ++ ;
 		RemoteConfigHelper.SaveToLocalFile();
+		UserData.instance.Save();
 	}
 }

@@ -84,12 +84,20 @@ public class KiwiSlicer : MonoBehaviour {
 			}
 		}
 
-		// A wall landing on a kiwi ends the level; in the tutorial it does nothing special.
+		// A wall landing on a kiwi ends the level; in the tutorial it does nothing special. A lezard
+		// under the wall is crushed like an egg and the level goes on.
 		if(chord.Count >= 2) {
 			KiwiScript crushed = null;
 			int crushedCount = 0;
 			foreach(KiwiScript k in kiwis) {
 				if(isCrushed(k, chord[0], chord[chord.Count - 1])) {
+					if(k.kType == KiwiScript.KIWI_TYPE.Lezard) {
+						k.killKiwi();
+						if(SoundManagerScript.instance != null) {
+							SoundManagerScript.instance.PlayEggCrushed();
+						}
+						continue;
+					}
 					if(crushed == null) {
 						crushed = k;
 					}

@@ -371,15 +371,17 @@ public class PlayTests {
 
 	/// <summary>
 	/// A cut takes away the side with no kiwi and kills its lezards; a cut with kiwis on both
-	/// sides takes nothing and shakes the camera; a cut through kiwis ends the level.
+	/// sides takes nothing and shakes the camera; a wall on a lezard crushes it and the level goes
+	/// on; a cut through kiwis ends the level.
 	/// </summary>
 	[Fact]
 	public void SliceRemovesTheKiwiFreeSideOrNothingOrEndsOnACrush() {
 		Scenes.Reset();
-		GameControllerScript game = Level(3, 2, 0, 0, 0, 1);
+		GameControllerScript game = Level(4, 2, 0, 0, 0, 2);
 		Place(game, 0, 3, 1);
 		Place(game, 1, 3, -1);
 		KiwiScript lezard = Place(game, 2, -4, 3);
+		KiwiScript crushedLezard = Place(game, 3, 3, 3);
 		KiwiSlicer slicer = game.slicer;
 		CamShake shake = Camera.main.GetComponent<CamShake>();
 		slicer.sliceFromP1ToP2(new Vector2(-2, -10), new Vector2(-2, 10));
@@ -397,10 +399,16 @@ public class PlayTests {
 		Assert.Equal(new[] { new Vector2(-2, -3), new Vector2(5, -3) }, KiwiSlicer.getOverlapPointsFromPoints(new Vector2(-9, -3), new Vector2(9, -3)));
 		Assert.False(game.gameOver);
 
+		slicer.sliceFromP1ToP2(new Vector2(-10, 3), new Vector2(10, 3));
+		Assert.False(game.gameOver);
+		Assert.Equal(KiwiScript.KIWI_STATES.Dead, crushedLezard.KiwiState);
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "EggCrush");
+		Assert.Equal(0.39f, game.progress, 2);
+
 		slicer.sliceFromP1ToP2(new Vector2(3, -10), new Vector2(3, 10));
 		Assert.True(game.gameOver);
 		Assert.Equal(2, game.kiwiCrushedCount);
-		Assert.Equal(0.3f, game.progress, 3);
+		Assert.Equal(0.39f, game.progress, 2);
 	}
 
 	/// <summary>

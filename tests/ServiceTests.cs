@@ -163,9 +163,15 @@ public class ServiceTests {
 		Scenes.Tap(Vector2.zero);
 		Assert.Contains(Site, Application.OpenedURLs);
 		Assert.Equal(8, UserData.instance.LifeCount);
+		Assert.Contains("<lifeCount>8</lifeCount>", File.ReadAllText(Application.persistentDataPath + "/User.xml"));
 		Host.ApplicationPause(true);
 		Host.ApplicationPause(false);
 		Assert.Equal("tweet desc", Label("LabelAction"));
+		GameObject home = GameObject.Find("LabelAction");
+		GameObject.Find("ThanksMessage").GetComponent<MessageScript>().ValidPressed(null);
+		Host.Frame();
+		Assert.Equal("HomeScreen", Application.loadedLevelName);
+		Assert.NotSame(home, GameObject.Find("LabelAction"));
 
 		Reload();
 		Assert.Equal(new[] { false, true }, RemoteConfigHelper.Incentives.Select(i => i.isAlive()));
@@ -211,9 +217,10 @@ public class ServiceTests {
 		Assert.False(cached.isAlive());
 	}
 
-	// Issue 5, fix 3: an invite incentive is credited through the callback it hands FB.AppRequest.
+	// Issue 5, fix 3: an invite incentive is credited through the callback it hands FB.AppRequest,
+	// also when it waits for init and login first.
 	[Fact]
-	public void InviteIncentiveByLoggedInUserAddsItsReward() {
+	public void InviteIncentiveAddsItsRewardLoggedInOrAfterLogin() {
 		Scenes.Reset();
 		Scenes.Managers();
 		RemoteConfigHelper.setLocalPath();
@@ -226,6 +233,13 @@ public class ServiceTests {
 		Assert.Equal(new[] { "AppRequest:invite title" }, FB.Requests);
 		Assert.Equal(9, UserData.instance.LifeCount);
 		Assert.Equal(1, invite.execCount);
+
+		FacebookHelper.init = FacebookHelper.logguedIn = FB.IsLoggedIn = false;
+		FB.Requests.Clear();
+		Scenes.Tap(Vector2.zero);
+		Assert.Equal(new[] { "Init", "Login:public_profile, publish_actions", "AppRequest:invite title" }, FB.Requests);
+		Assert.Equal(13, UserData.instance.LifeCount);
+		Assert.Equal(2, invite.execCount);
 		Assert.Empty(Debug.Exceptions);
 	}
 
