@@ -25,11 +25,11 @@ public class TwoTouchesScript : MonoBehaviour {
 	public bool tutorialMode;
 	float touchDelay = 2f;
 
-	private void OnGUI() {
+	private void CheckGUITouch() {
 		if(tutorialMode == false && gameController.paused == false) {
 			if (Input.GetMouseButtonDown(0)) {
 				Vector3 pTouch = getTouchPos();
-				// OnGUI runs before Update's input checks here, so flagging a pause-button or
+				// Update runs this before its own input checks, so flagging a pause-button or
 				// sleeper tap stops Update from taking that same press as a wall point.
 				if (pauseCollider2D.OverlapPoint(pTouch)) {
 					touchingGUI = true;
@@ -69,6 +69,7 @@ public class TwoTouchesScript : MonoBehaviour {
 	}
 	bool sleeperTouch;
 	void Update () {
+		CheckGUITouch();
 		if(tutorialMode == false || (tutorialMode == true && tutoController.touchEnabled == true)){
 			if(buildingWall == false) {
 				if(tutorialMode || (tutorialMode == false && gameController.gameOver == false && gameController.paused == false)) {

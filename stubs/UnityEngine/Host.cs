@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine {
 
 	/// <summary>
-	/// Each frame: Start for new scripts, then FixedUpdate, OnGUI and Update, then due Invokes and
+	/// Each frame: Start for new scripts, then FixedUpdate, Update and OnGUI, then due Invokes and
 	/// coroutines, then the destroys and scene loads asked for during the frame.
 	/// </summary>
 	public static class Host {
@@ -72,7 +72,7 @@ namespace UnityEngine {
 					Call(mb, "Start");
 				}
 			}
-			foreach (string step in new[] { "FixedUpdate", "OnGUI", "Update" }) {
+			foreach (string step in new[] { "FixedUpdate", "Update", "OnGUI" }) {
 				foreach (MonoBehaviour mb in Scripts()) {
 					if (Runs(mb) && mb.started) {
 						Call(mb, step);
