@@ -90,8 +90,9 @@ public class BestScoreScript : MonoBehaviour {
 	}
 
 	private void OnDestroy(){
-		// Assumes the sound manager still exists when this object is destroyed.
-		SoundManagerScript.instance.StopEndScreenTheme();
+		if(SoundManagerScript.instance){
+			SoundManagerScript.instance.StopEndScreenTheme();
+		}
 	}
 
 	private IEnumerator AddBalloons()

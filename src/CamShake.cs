@@ -32,8 +32,8 @@ public class CamShake : MonoBehaviour {
 			passedTime += Time.deltaTime;
 			//Translate
 			transform.position = new Vector3(
-				Mathf.PingPong(passedTime * 3, shakeAmplitude),
-				Mathf.PingPong(passedTime * 3, shakeAmplitude), transform.position.z);
+				startPosition.x + Mathf.PingPong(passedTime * 3, shakeAmplitude),
+				startPosition.y + Mathf.PingPong(passedTime * 3, shakeAmplitude), transform.position.z);
 			//Rotate
 			transform.localEulerAngles = startRotation + new Vector3(Mathf.PingPong(passedTime * 3, shakeAmplitude * 30), 0, 0);
 			// Position and rotation are reset so the shake leaves no drift.

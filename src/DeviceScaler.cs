@@ -28,13 +28,13 @@ public class DeviceScaler : MonoBehaviour {
 
 		if (screenRatio >= 1.7f) {
 			cameraAnchor.AnchorOffsetPixels = Offset169;
-			this.gameObject.transform.localScale = Vector2.one * Scale169;
+			this.gameObject.transform.localScale = Vector3.one * Scale169;
 		} else if (screenRatio >= 1.4f) {
 			cameraAnchor.AnchorOffsetPixels = Offset32;
-			this.gameObject.transform.localScale = Vector2.one * Scale32;
+			this.gameObject.transform.localScale = Vector3.one * Scale32;
 		} else {
 			cameraAnchor.AnchorOffsetPixels = Offset43;
-			this.gameObject.transform.localScale = Vector2.one * Scale43;
+			this.gameObject.transform.localScale = Vector3.one * Scale43;
 		}
 	}
 }

@@ -18,11 +18,11 @@ public class FadeIn : MonoBehaviour {
 	
 	IEnumerator StartFadeIn() {
 		// Counts 30 steps per second but takes one step per frame, so real time depends on frame
-		// rate. The last step sets alpha to (numStep - 1) * fadeStep, just under finalOpacity.
+		// rate. The last step sets alpha to numStep * fadeStep, that is finalOpacity.
 		float numStep = 30.0f * duration;
 		float fadeStep = finalOpacity / numStep;
 		var i = 0.0f;
-		while (i < numStep  ) {
+		while (i <= numStep  ) {
 			Color currentColor = sprite.color;
 			currentColor.a = i * fadeStep;
 			sprite.color = currentColor;

@@ -315,9 +315,8 @@ public class GameControllerScript : MonoBehaviour {
         // elsewhere.
         UnityEngine.Random.seed = rng.Next();
         T[] values = (T[]) Enum.GetValues(typeof(T));
-        // Range with ints is exclusive at the top, so with this -1 the last enum value is never
-        // returned.
-        return values[UnityEngine.Random.Range(0,values.Length-1)];
+        // Range with ints is exclusive at the top, so any enum value may be returned.
+        return values[UnityEngine.Random.Range(0,values.Length)];
     }
     
     public void GameOver(Vector2 kiwiPosition, KiwiScript.KIWI_TYPE kType, int crushedCount) {

@@ -76,9 +76,9 @@ public class GameSaver : MonoBehaviour {
     void OnApplicationPause (bool pause) {
         Debug.Log ("OnApplicationPause");
         
-        if(pause) {
+        if(pause && !savedGame && !timesUp) {
             // Leaving the app counts as a tap on continue, so the player is not sent to game over
-            // while away.
+            // while away; once continued or timed out, it changes nothing.
             SaveGame();
         }
     }

@@ -256,13 +256,14 @@ public class HomeScript : MonoBehaviour
 
 	/// <summary>
 	/// Mouse input is sampled in OnGUI; a press over a scroll collider stops the touch state from
-	/// changing.
+	/// changing; the next press is checked again.
 	/// </summary>
 	void OnGUI ()
 	{
-		if (ScrollEnabled) {
+		if (ScrollEnabled || (scrollViewPressed && Input.GetMouseButtonDown (0))) {
 			if (Input.GetMouseButtonDown (0)) {
 				checkForScroll ();
+				scrollViewPressed = !ScrollEnabled;
 				if (ScrollEnabled) {
 					touchState = TouchState.pressed;
 				}
@@ -335,4 +336,5 @@ public class HomeScript : MonoBehaviour
 	}
 
 	private BoxCollider2D[] listBoxCollider;
+	private bool scrollViewPressed;
 }

@@ -757,10 +757,10 @@ public class KiwiScript : MonoBehaviour
                     Destroy(g, 2.0f);
                     currentKiwiTarget = null;
                     GameControllerScript gc = (GameControllerScript)GameObject.Find("GameController").GetComponent<GameControllerScript>();
-                    // A target is drawn only when there is more than one kiwi. The draw repeats
-                    // until it picks a non-null kiwi that is neither a Stalker nor a Lezard. The
-                    // jet sound plays once per draw attempt.
-                    if (gc.Kiwis.Length > 1)
+                    // A target is drawn only when there is more than one kiwi and one of them is a
+                    // non-null kiwi that is neither a Stalker nor a Lezard. The draw repeats until it
+                    // picks such a kiwi. The jet sound plays once per draw attempt.
+                    if (gc.Kiwis.Length > 1 && Array.Exists(gc.Kiwis, k => k != null && k.GetComponentInChildren<KiwiScript>().kType != KiwiScript.KIWI_TYPE.Stalker && k.GetComponentInChildren<KiwiScript>().kType != KiwiScript.KIWI_TYPE.Lezard))
                     {
                         do
                         {
@@ -818,7 +818,7 @@ public class KiwiScript : MonoBehaviour
             else
             {
                 Vector3 _vDir = Direction.normalized;
-                float _axisXY = Mathf.Atan2(_vDir.x, _vDir.y);
+                float _axisXY = Mathf.Atan2(_vDir.y, _vDir.x);
                 float _angleXY = _axisXY * Mathf.Rad2Deg;
                 _angleXY += 180;
                 float _reflect = _angleXY * Mathf.Deg2Rad;

@@ -87,10 +87,13 @@ public class PauseScript : MonoBehaviour
 	
 	public void ContinueButtonPressed()
 	{
-		gcScript.paused = false;
-		// Destroy takes effect at the end of the frame, so the next line still runs.
-		Destroy(gameObject);
-		SoundManagerScript.instance.ToggleTrenchSound();
+		if (!needConfirmToRestart && !needConfirmToQuit)
+		{
+			gcScript.paused = false;
+			// Destroy takes effect at the end of the frame, so the next line still runs.
+			Destroy(gameObject);
+			SoundManagerScript.instance.ToggleTrenchSound();
+		}
 	}
 	
 	public void RestartButtonPressed()
@@ -167,12 +170,12 @@ public class PauseScript : MonoBehaviour
 	public void BtnPressed (tk2dUIItem sender)
 	{
 		tk2dSprite[] sprites = sender.GetComponentsInChildren<tk2dSprite>();
+		// Every button darkens relative to the share sprite's colour, e.g. white (1,1,1)
+		// becomes (0.8,0.8,0.8) with alpha 1.
+		Color c = new Color(fbSprite.color.r - 0.2f, fbSprite.color.g - 0.2f, fbSprite.color.b - 0.2f);
 		
 		foreach (tk2dSprite sprite in sprites)
 		{
-			// Every button darkens relative to the share sprite's colour, e.g. white (1,1,1)
-			// becomes (0.8,0.8,0.8) with alpha 1.
-			Color c = new Color(fbSprite.color.r - 0.2f, fbSprite.color.g - 0.2f, fbSprite.color.b - 0.2f);
 			sprite.color = c;
 		}
 	}

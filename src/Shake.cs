@@ -21,9 +21,9 @@ public class Shake : MonoBehaviour {
 		if(isShaking) {
 			passedTime += Time.deltaTime;
 			
-			// Both axes move together from 0 up to shakeAmplitude and back, three units per
-			// second; the original x and y are not added.
-			transform.position = new Vector3(Mathf.PingPong(passedTime*3, shakeAmplitude), Mathf.PingPong(passedTime*3, shakeAmplitude), transform.position.z);
+			// Both axes move together from the start position up to shakeAmplitude and back, three
+			// units per second.
+			transform.position = new Vector3(startPosition.x + Mathf.PingPong(passedTime*3, shakeAmplitude), startPosition.y + Mathf.PingPong(passedTime*3, shakeAmplitude), transform.position.z);
 			transform.localEulerAngles = startRotation + new Vector3(Mathf.PingPong(passedTime*3, shakeAmplitude*30), 0, 0);
 			
 			if(passedTime >= shakeDuration) {

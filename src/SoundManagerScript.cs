@@ -67,8 +67,8 @@ public class SoundManagerScript : MonoBehaviour
 
 	private void Awake()
 	{
-		// The first instance survives scene loads. Any later copy destroys its own GameObject, but
-		// the rest of Awake still runs on it, so the lookups below can still create objects.
+		// The first instance survives scene loads. Any later copy destroys its own GameObject and
+		// stops there, so it takes none of the first one's objects with it.
 		if(instance == null)
 		{
 			DontDestroyOnLoad(gameObject);
@@ -76,6 +76,7 @@ public class SoundManagerScript : MonoBehaviour
 		} else if(instance != this)
 		{
 			UnityEngine.Object.Destroy(gameObject);
+			return;
 		}
 
 		clips = new Dictionary<string, AudioClip>();
@@ -256,8 +257,11 @@ public class SoundManagerScript : MonoBehaviour
 	public void StopInGameRandomSounds()
 	{
 		CancelInvoke("PlayInGameRandomSound");
-		// Throws if AddRandomSounds was never called, because the list is only created there.
-		inGameRandomSounds.Clear();
+		// The list is only created by AddRandomSounds, so it may not be there yet.
+		if(inGameRandomSounds != null)
+		{
+			inGameRandomSounds.Clear();
+		}
 	}
 
 	public void AddRandomSounds(int[] randomSoundsToAdd)
@@ -635,10 +639,13 @@ public class SoundManagerScript : MonoBehaviour
 
 	public void PlayInGameRandomSound()
 	{
-		// The list holds ids, but only its count is used here. The file number is a random
-		// position 0 to Count-1, and Range throws... rather, returns 0 when the list is empty.
+		// The file number is an id drawn from the list; with no ids there is nothing to play.
+		if(inGameRandomSounds.Count == 0)
+		{
+			return;
+		}
 		int randomIndex = UnityEngine.Random.Range(0, inGameRandomSounds.Count);
-		string soundPath = String.Format("FX/Ingame_Son_Aleatoire_{0}", randomIndex);
+		string soundPath = String.Format("FX/Ingame_Son_Aleatoire_{0}", inGameRandomSounds[randomIndex]);
 		this.PlayFXSound(soundPath, 0, false, false);
 	}
 

@@ -34,7 +34,7 @@ public class TimerScript : MonoBehaviour {
 	
 	public void Reset()
 	{
-		timeStamp = 0.0f;
+		timeStamp = Time.time;
 		elapsedTime = 0;
 	}
 	

@@ -26,7 +26,7 @@ public class SmokeGenerator : MonoBehaviour {
 	}
 
 	public void SmokeFromPoly(GameObject polyToFill) {
-		Vector3[] vertices = polyToFill.GetComponent<MeshFilter> ().mesh.vertices;
+		Vector3[] vertices = polyToFill.GetComponent<MeshFilter> ().sharedMesh.vertices;
 		int numVert = vertices.Length;
 		// Each vertex gets its own order starting at 5, so later puffs draw in front.
 		int startDepth = 5;
@@ -63,7 +63,7 @@ public class SmokeGenerator : MonoBehaviour {
 	}
 
 	void Update() {
-		for (int i = 0; i < smokeList.Count; i++) {
+		for (int i = smokeList.Count - 1; i >= 0; i--) {
 			GameObject obj = smokeList[i];
 			string name = obj.name;
 			// The puff's name stores its random key, which sets how fast it grows and spins; key
@@ -81,7 +81,7 @@ public class SmokeGenerator : MonoBehaviour {
 			col.a -= speed;
 			sprite.color = col;
 			if (col.a <= 0) {
-				// Removing while looping forward skips the next puff until the following frame.
+				// The loop runs backward, so removing a puff skips none.
 				smokeList.Remove (obj);
 				smokeSprites.Remove (name);
 				Destroy (obj);

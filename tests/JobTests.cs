@@ -46,6 +46,9 @@ public class StagePieceTests {
 		faded.gameObject.AddComponent<FadeIn>();
 		TimerScript timer = Piece<tk2dTextMesh>("Timer").gameObject.AddComponent<TimerScript>();
 		Shake shake = Piece<Shake>("Shaker");
+		GameObject shaken = new GameObject("ShakenCamera");
+		shaken.transform.position = new Vector3(4, 2, -10);
+		CamShake camShake = shaken.AddComponent<CamShake>();
 		GameObject bird = new GameObject("Bird");
 		bird.AddComponent<tk2dSprite>();
 		bird.AddComponent<StageAmbSounds>().soundPath = "FX/Decor_Hibou";
@@ -64,8 +67,10 @@ public class StagePieceTests {
 		Host.Frames(31);
 		Assert.InRange(shine.transform.localEulerAngles.z, 1f, 359f);
 		shake.ShakeCamera();
+		camShake.ShakeCamera();
 		Host.Frame();
 		Assert.NotEqual(Vector3.zero, shake.transform.position);
+		Assert.InRange(shaken.transform.position.x, 4f, 4.2f);
 		Input.mousePosition = new Vector3(Screen.width, Screen.height / 2, 0);
 		Input.SetMouseButton(0, true);
 		Host.Frame();
@@ -80,6 +85,9 @@ public class StagePieceTests {
 		Assert.InRange(faded.color.a, 0.9f, 1f);
 		Assert.Matches(@"^\d\d:\d\d$", timer.GetComponent<tk2dTextMesh>().text);
 		Assert.NotEqual("00:00", timer.GetComponent<tk2dTextMesh>().text);
+		timer.Reset();
+		Host.Frame();
+		Assert.Equal("00:00", timer.GetComponent<tk2dTextMesh>().text);
 		Assert.NotEqual(Color.white, balloon.color);
 		Assert.Empty(Debug.Exceptions);
 	}

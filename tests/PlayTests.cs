@@ -263,6 +263,25 @@ public class PlayTests {
 	}
 
 	/// <summary>
+	/// Leaving the app continues as a tap would, once: leaving it again before the level reloads
+	/// spends nothing more.
+	/// </summary>
+	[Fact]
+	public void LeavingTheGameSaverContinuesOnce() {
+		Scenes.Reset();
+		GameControllerScript game = Level(3, 1, 0, 1, 1, 0);
+		game.GameOver(Vector2.zero, KiwiScript.KIWI_TYPE.Stalker, 2);
+		Assert.True(Host.RunUntil(() => GameObject.Find("GameSaver") != null, 120));
+		Host.Frame();
+		Host.ApplicationPause(true);
+		Host.ApplicationPause(false);
+		Host.ApplicationPause(true);
+		Host.Frame();
+		Assert.Equal(3, UserData.instance.LifeCount);
+		Assert.Null(GameObject.Find("GameSaver"));
+	}
+
+	/// <summary>
 	/// Too few lives opens the store over the level; letting the bar run out opens game over, or
 	/// best score when the score is a new best.
 	/// </summary>
@@ -509,6 +528,20 @@ public class PlayTests {
 		Assert.Equal(2, alerts());
 		Vector3 at = body.position;
 		Host.Frames(10);
+		Assert.Equal(at, body.position);
+	}
+
+	/// <summary>
+	/// A stalker whose only company is a lezard finds nothing to hunt and stays where it is.
+	/// </summary>
+	[Fact]
+	public void StalkerWithNothingToHuntStaysPut() {
+		Scenes.Reset();
+		GameControllerScript game = Level(2, 0, 0, 0, 1, 1);
+		Place(game, 0, -3, -2);
+		Transform body = game.Kiwis[0].transform;
+		Vector3 at = body.position;
+		Assert.True(System.Threading.Tasks.Task.Run(() => Host.Frames(90)).Wait(10000));
 		Assert.Equal(at, body.position);
 	}
 

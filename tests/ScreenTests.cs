@@ -151,7 +151,8 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// A press that starts on the settings scroll view leaves the camera where it is.
+	/// A press that starts on the settings scroll view leaves the camera where it is; the next press
+	/// elsewhere swipes again.
 	/// </summary>
 	[Fact]
 	public void PressOnTheScrollViewDoesNotSwipe() {
@@ -162,6 +163,8 @@ public class ScreenTests {
 		Host.Frames(30);
 		Assert.Equal(0f, CamX());
 		Assert.False(home.shifting);
+		Drag(400, 1000);
+		Assert.True(Host.RunUntil(() => CamX() == Shift, 60));
 	}
 
 	/// <summary>
@@ -264,7 +267,7 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// While the confirm dialog is open the other pause buttons do nothing; cancel closes it and stays paused;
+	/// While the confirm dialog is open the other pause buttons, continue included, do nothing; cancel closes it and stays paused;
 	/// the music toggle sets music and effects; share shares the app.
 	/// </summary>
 	[Fact]
@@ -275,6 +278,7 @@ public class ScreenTests {
 		pause.HomeButtonPressed();
 		Host.Frame();
 		pause.RestartButtonPressed();
+		pause.ContinueButtonPressed();
 		pause.FacebookShareButtonPressed();
 		pause.MusicTogglePressed();
 		Host.Frame();
@@ -543,13 +547,17 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// Effects sound only with sound on; the sourdine mutes the bounce effects while they still play.
+	/// Effects sound only with sound on; the sourdine mutes the bounce effects while they still play; a
+	/// second manager leaves the first one's effects alone; the random sounds play the stage's ids.
 	/// </summary>
 	[Fact]
 	public void EffectsFollowTheSoundSettingAndSourdine() {
 		Scenes.Reset();
 		Scenes.Managers();
 		SoundManagerScript sound = SoundManagerScript.instance;
+		sound.StopInGameRandomSounds();
+		Host.Build(() => Scenes.Add<SoundManagerScript>("SoundManager"));
+		Host.Frame();
 		sound.PrepareInGameSounds();
 		sound.PrepareInterfaceClicMenu();
 		UserData.instance.SoundFXON = false;
@@ -566,5 +574,10 @@ public class ScreenTests {
 		Assert.True(border.isPlaying);
 		Assert.Equal(0f, border.volume);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "Jingle_Birdy" && s.volume == 1f);
+
+		sound.AddRandomSounds(new[] { 11 });
+		sound.PlayInGameRandomSound();
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip != null && s.clip.name == "Ingame_Son_Aleatoire_11");
+		Assert.Empty(Debug.Exceptions);
 	}
 }
