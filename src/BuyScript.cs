@@ -84,7 +84,7 @@ public class BuyScript : MonoBehaviour {
 			} catch (System.NullReferenceException) {
 				storeOn = false;
 			}
-		}else if(!networkMsgOn){
+		}else if(!canPurchase && !networkMsgOn){
 			ShowNetworkAlert();
 		}
 	}

@@ -18,17 +18,17 @@ public class CryptoRandom : RandomNumberGenerator {
 	}
 
 	/// <summary>
-	/// Returns a value from 0 to 1, both ends included.
+	/// Returns a value from 0 up to 1, 1 excluded.
 	/// </summary>
 	public double NextDouble() {
 		byte[] b = new byte[4];
 		r.GetBytes(b);
-		return (double)BitConverter.ToUInt32(b, 0) / uint.MaxValue;
+		return (double)BitConverter.ToUInt32(b, 0) / ((double)uint.MaxValue + 1);
 	}
 
 	public int Next(int minValue, int maxValue) {
-		// Scales by (maxValue - minValue - 1) and rounds: Next(0, 10) gives 0..9.
-		return (int)Mathf.Round((float)NextDouble() * (maxValue - minValue -1)) + minValue;
+		// Scales by (maxValue - minValue) and rounds down: Next(0, 10) gives 0..9, each as often.
+		return (int)(NextDouble() * (maxValue - minValue)) + minValue;
 	}
 
 	public int Next() {

@@ -164,8 +164,8 @@ public class Incentive : IncentiveFormat {
 			Success();
 			break;
 		case TYPE_APPLICATION: {
-			string appId = (string)param[CONFIG_APPID];
-			Application.OpenURL(appId);
+			string appUrl = (string)param[CONFIG_APPURL];
+			Application.OpenURL(appUrl);
 			Success();
 		}
 			break;

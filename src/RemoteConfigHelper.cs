@@ -175,7 +175,7 @@ public class RemoteConfigHelper
 	{
 		XmlSerializer serializer = new XmlSerializer (typeof(IncentivesSerializableList));
 		try {
-			FileStream streamReader = File.Open (incentiveLocalPath, FileMode.Open);
+			using FileStream streamReader = File.Open (incentiveLocalPath, FileMode.Open);
 			if (streamReader != null) {
 				IncentivesList = serializer.Deserialize (streamReader) as IncentivesSerializableList;
 				Incentives = new List<Incentive> ();

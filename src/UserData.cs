@@ -113,9 +113,9 @@ public class UserData : MonoBehaviour {
 
 	public SystemLanguage Language{
 		set{
-			if(value != lg){
+			if(value != lg || languageId == null){
 				lg = value;
-				// Label resources switch before languageId, and only on a real change.
+				// Label resources switch before languageId, and only on a real change or the first set.
 				i18n.I18n.setLanguageResources(lg);
 				switch(lg)
 				{
@@ -192,11 +192,13 @@ public class UserData : MonoBehaviour {
 			// reset.
 			if(e is FileNotFoundException || e is System.IO.IsolatedStorage.IsolatedStorageException){
 				FirstStart();
+			}else{
+				return;
 			}
 		}
 
 		// A save that parses to zero games played, or fails to parse, is treated as a first start
-		// too, which wipes progress.
+		// too, which wipes progress; a file that could not be read is not.
 		if(nbGamePlayed == 0){
 			FirstStart();
 		}

@@ -145,6 +145,10 @@ public class ServiceTests {
 		Host.ApplicationPause(true);
 		Host.ApplicationPause(false);
 		Assert.Equal(3, Object.FindObjectsOfType<StoreItem>().Length);
+		Host.ApplicationPause(true);
+		Host.ApplicationPause(false);
+		Assert.Null(Object.FindObjectOfType<MessageScript>());
+		Assert.Equal(3, Object.FindObjectsOfType<StoreItem>().Length);
 		Assert.Empty(Debug.Exceptions);
 	}
 
@@ -241,6 +245,18 @@ public class ServiceTests {
 		Assert.Equal(13, UserData.instance.LifeCount);
 		Assert.Equal(2, invite.execCount);
 		Assert.Empty(Debug.Exceptions);
+	}
+
+	[Fact]
+	public void AppIncentiveOpensItsAppUrl() {
+		Scenes.Reset();
+		Scenes.Managers();
+		RemoteConfigHelper.setLocalPath();
+		Incentive app = Make("app", 2, 2, -2, P("u", "market://details?id=com.example.app", "a", "com.example.app"));
+		RemoteConfigHelper.Incentives = new List<Incentive> { app };
+		app.exec();
+		Assert.Equal(new[] { "market://details?id=com.example.app" }, Application.OpenedURLs);
+		Assert.Equal(7, UserData.instance.LifeCount);
 	}
 
 	[Theory]
@@ -380,6 +396,16 @@ public class ServiceTests {
 		KeyValuePair<string, Dictionary<string, object>> row = Assert.Single(ParseObject.Table["CustomUserData"]);
 		Assert.Equal(id, row.Key);
 		Assert.Equal(11, row.Value["life"]);
+
+		Host.Reset();
+		Application.persistentDataPath = dir;
+		UserData.instance = null;
+		using (File.Open(dir + "/User.xml", FileMode.Open, FileAccess.Read, FileShare.None)) {
+			Host.Build(() => Scenes.Add<UserData>("UserData"));
+		}
+		Assert.False(UserData.instance.firstRun);
+		Assert.Contains("<lifeCount>11</lifeCount>", File.ReadAllText(dir + "/User.xml"));
+		Assert.Empty(Debug.Exceptions);
 	}
 
 	[Theory]
@@ -491,10 +517,11 @@ public class ServiceTests {
 	}
 
 	[Fact]
-	public void CryptoRandomNextCoversItsRangeWithoutTheTop() {
+	public void CryptoRandomNextCoversItsRangeWithoutTheTopEvenly() {
 		Scenes.Reset();
 		CryptoRandom rng = new CryptoRandom();
-		HashSet<int> seen = new HashSet<int>(Enumerable.Range(0, 3000).Select(i => rng.Next(0, 10)));
-		Assert.Equal(Enumerable.Range(0, 10), seen.OrderBy(v => v));
+		int[] draws = Enumerable.Range(0, 10000).Select(i => rng.Next(0, 10)).ToArray();
+		Assert.Equal(Enumerable.Range(0, 10), draws.Distinct().OrderBy(v => v));
+		Assert.All(draws.GroupBy(v => v), g => Assert.InRange(g.Count(), 800, 1200));
 	}
 }
