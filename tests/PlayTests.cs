@@ -535,13 +535,13 @@ public class PlayTests {
 	/// A stalker whose only company is a lezard finds nothing to hunt and stays where it is.
 	/// </summary>
 	[Fact]
-	public void StalkerWithNothingToHuntStaysPut() {
+	public async System.Threading.Tasks.Task StalkerWithNothingToHuntStaysPut() {
 		Scenes.Reset();
 		GameControllerScript game = Level(2, 0, 0, 0, 1, 1);
 		Place(game, 0, -3, -2);
 		Transform body = game.Kiwis[0].transform;
 		Vector3 at = body.position;
-		Assert.True(System.Threading.Tasks.Task.Run(() => Host.Frames(90)).Wait(10000));
+		await System.Threading.Tasks.Task.Run(() => Host.Frames(90)).WaitAsync(System.TimeSpan.FromSeconds(10));
 		Assert.Equal(at, body.position);
 	}
 
