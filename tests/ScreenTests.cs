@@ -267,8 +267,8 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// While the confirm dialog is open the other pause buttons, continue included, do nothing; cancel closes it and stays paused;
-	/// the music toggle sets music and effects; share shares the app.
+	/// While the confirm dialog is open the other pause buttons, continue included, do nothing; cancel closes it and
+	/// stays paused; the music toggle sets music and effects; share shares the app.
 	/// </summary>
 	[Fact]
 	public void PauseDialogBlocksButtonsAndCancelStaysPaused() {
