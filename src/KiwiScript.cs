@@ -454,7 +454,7 @@ public class KiwiScript : MonoBehaviour
                             float ratio = passedTime / 34.0f;
                             float modulo = 1.0f / eggSprites.Length;
 
-                            //Check in the eggPrites array if a sprite corresponding to the right step has not yet been apply to the renderer, if so apply it.
+                            //Check in the eggSprites array if a sprite corresponding to the right step has not yet been apply to the renderer, if so apply it.
                             for (int i = eggSprites.Length - 1; i >= eggCurrentStep; i--)
                             {
                                 if (ratio >= modulo * i && spriteRenderer.sprite.name != eggSprites[i].name)
@@ -713,10 +713,10 @@ public class KiwiScript : MonoBehaviour
                     // The crazy bounce ignores the incoming heading. It leaves along the contact
                     // normal, turned 30 to 45 degrees to a randomly chosen side.
                     reflect = Mathf.Atan2(-normal.x, normal.y);
-                    float cos1 = UnityEngine.Random.Range(30.0f, 45.0f);
-                    float arae = cos1 * Mathf.Deg2Rad;
-                    arae *= UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1;//direction
-                    reflect = reflect + arae + Mathf.PI / 2;
+                    float turnDegrees = UnityEngine.Random.Range(30.0f, 45.0f);
+                    float turn = turnDegrees * Mathf.Deg2Rad;
+                    turn *= UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1;//direction
+                    reflect = reflect + turn + Mathf.PI / 2;
                 }
 
                 Vector2 dir = new Vector2(Mathf.Cos(reflect), Mathf.Sin(reflect));
@@ -756,7 +756,7 @@ public class KiwiScript : MonoBehaviour
                     g.GetComponent<ParticleSystem>().renderer.sortingOrder = 3;
                     Destroy(g, 2.0f);
                     currentKiwiTarget = null;
-                    GameControllerScript gc = (GameControllerScript)GameObject.Find("GameController").GetComponent<GameControllerScript>();
+                    GameControllerScript gc = GameObject.Find("GameController").GetComponent<GameControllerScript>();
                     // A target is drawn only when there is more than one kiwi and one of them is a
                     // non-null kiwi that is neither a Stalker nor a Lezard. The draw repeats until it
                     // picks such a kiwi. The jet sound plays once per draw attempt.

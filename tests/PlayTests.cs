@@ -59,7 +59,7 @@ public class PlayTests {
 	static GameObject Clone(string name) { return GameObject.Find(name + "(Clone)"); }
 
 	/// <summary>
-	/// Job 4: the hand's demo wall, the two clapas tapped, walls to 65%, then the first game, or
+	/// The hand's demo wall, the two clapas tapped, walls to 65%, then the first game, or
 	/// home when a game was played before.
 	/// </summary>
 	[Theory]
@@ -114,7 +114,7 @@ public class PlayTests {
 	}
 
 	/// <summary>
-	/// Job 5: the level's mix with its new kind presented, walls by two taps, the hit counter,
+	/// The level's mix with its new kind presented, walls by two taps, the hit counter,
 	/// the shake, and the win past 65%.
 	/// </summary>
 	[Fact]
@@ -169,7 +169,7 @@ public class PlayTests {
 	}
 
 	/// <summary>
-	/// Job 6: a wall across a kiwi ends the level: the hole closes on it, then the game saver
+	/// A wall across a kiwi ends the level: the hole closes on it, then the game saver
 	/// shows the crushed kind.
 	/// </summary>
 	[Fact]
@@ -200,7 +200,7 @@ public class PlayTests {
 	}
 
 	/// <summary>
-	/// Job 7: one wall for two kiwis: the birdie, the extra life, the kiwi icons, the score
+	/// One wall for two kiwis: the birdie, the extra life, the kiwi icons, the score
 	/// counted up, then the next level.
 	/// </summary>
 	[Fact]
@@ -239,7 +239,7 @@ public class PlayTests {
 	}
 
 	/// <summary>
-	/// Job 8: a tap on the game saver spends the lives and replays the level with the same mix.
+	/// A tap on the game saver spends the lives and replays the level with the same mix.
 	/// </summary>
 	[Fact]
 	public void GameSaverTapSpendsLivesAndReplaysTheLevel() {

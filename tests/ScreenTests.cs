@@ -52,7 +52,7 @@ public class ScreenTests {
 	static int Clones(string name) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)"); }
 
 	/// <summary>
-	/// Job 2: best score, main theme, Settings and swipe slide the camera, Facebook at three seconds, Share, Play.
+	/// Best score, main theme, Settings and swipe slide the camera, Facebook at three seconds, Share, Play.
 	/// </summary>
 	[Fact]
 	public void HomeShowsBestScoreSlidesToSettingsAndPlaysAStage() {
@@ -168,7 +168,7 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// Job 3: music and sound toggles kept in PlayerPrefs, reset behind a confirm dialog, rate, contact, invite.
+	/// Music and sound toggles kept in PlayerPrefs, reset behind a confirm dialog, rate, contact, invite.
 	/// </summary>
 	[Fact]
 	public void SettingsToggleResetRateContactInvite() {
@@ -230,7 +230,7 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// Job 9: pause freezes the game; continue resumes; restart and home go through the confirm dialog.
+	/// Pause freezes the game; continue resumes; restart and home go through the confirm dialog.
 	/// </summary>
 	[Fact]
 	public void PauseFreezesContinuesRestartsAndGoesHome() {
@@ -299,7 +299,7 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// Job 11: the game over screen's score, balloons and clouds, share, home and restart.
+	/// The game over screen's score, balloons and clouds, share, home and restart.
 	/// </summary>
 	[Fact]
 	public void GameOverShowsScoreBalloonsCloudsAndButtons() {
@@ -339,7 +339,7 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// Job 12: the best score counts up, balloons float to the end point 8 s apart, share, home and restart.
+	/// The best score counts up, balloons float to the end point 8 s apart, share, home and restart.
 	/// </summary>
 	[Fact]
 	public void BestScoreCountsUpFloatsBalloonsAndButtons() {
@@ -450,7 +450,7 @@ public class ScreenTests {
 	}
 
 	/// <summary>
-	/// Job 17: the theme on home, menu clicks, the settings mute and unmute, then the stage ambience with the
+	/// The theme on home, menu clicks, the settings mute and unmute, then the stage ambience with the
 	/// music faded out.
 	/// </summary>
 	[Fact]

@@ -182,7 +182,7 @@ public class ServiceTests {
 		Assert.Empty(Debug.Exceptions);
 	}
 
-	// Issue 5, fix 1: the cache keeps remoteParam (rp) and execCountByVersion (exV).
+	// The cache keeps remoteParam (rp) and execCountByVersion (exV).
 	[Fact]
 	public void CachedIncentivesKeepParametersAndRunsByVersion() {
 		Scenes.Reset();
@@ -205,7 +205,7 @@ public class ServiceTests {
 		Assert.Empty(Debug.Exceptions);
 	}
 
-	// Issue 5, fix 2: the cached execCount is read back as it is.
+	// The cached execCount is read back as it is.
 	[Fact]
 	public void CachedIncentiveRunTwiceKeepsItsCountAndDiesAtItsLifetime() {
 		Scenes.Reset();
@@ -221,7 +221,7 @@ public class ServiceTests {
 		Assert.False(cached.isAlive());
 	}
 
-	// Issue 5, fix 3: an invite incentive is credited through the callback it hands FB.AppRequest,
+	// An invite incentive is credited through the callback it hands FB.AppRequest,
 	// also when it waits for init and login first.
 	[Fact]
 	public void InviteIncentiveAddsItsRewardLoggedInOrAfterLogin() {

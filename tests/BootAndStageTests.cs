@@ -29,7 +29,7 @@ public class StagePieceTests {
 	}
 
 	/// <summary>
-	/// Job 18: the stage's moving pieces run on their own over a few seconds of frames.
+	/// The stage's moving pieces run on their own over a few seconds of frames.
 	/// </summary>
 	[Fact]
 	public void StagePiecesMoveFadeAndCountOverFrames() {
