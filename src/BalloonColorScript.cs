@@ -64,9 +64,7 @@ public class BalloonColorScript : MonoBehaviour {
 	{
 		// The upper bound is exclusive for ints, giving 0 to 9.
 		var randomNumber = Random.Range(0, 10);
-		BalloonColor output = (BalloonColor)randomNumber;
-		
-		return output;
+		return (BalloonColor)randomNumber;
 		
 	}
 }

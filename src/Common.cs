@@ -5,8 +5,7 @@ public class Common {
 	public Common() {
 	}
 	public static string AppVersion() {
-		string appVersion = string.Format("v{0}-n:{1}#{2}", "1.1", "k", 2);
-		return appVersion;
+		return string.Format("v{0}-n:{1}#{2}", Constant.VERSION_CODE, Constant.VERSION_NAME, Constant.VERSION_COUNT);
 	}
 
 	public static void DebugLog(LogType type, string message) {

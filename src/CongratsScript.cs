@@ -23,22 +23,22 @@ public class CongratsScript : MonoBehaviour {
 		string msg = string.Empty;
 
 		switch (score) {
-			case 28:
+			case Constant.rewardMsg1:
 				msg = i18n.I18n.__("congrats_1");
 				break;
-			case 66:
+			case Constant.rewardMsg2:
 				msg = i18n.I18n.__("congrats_2");
 				break;
-			case 120:
+			case Constant.rewardMsg3:
 				msg = i18n.I18n.__("congrats_3");
 				break;
-			case 210:
+			case Constant.rewardMsg4:
 				msg = i18n.I18n.__("congrats_4");
 				break;
-			case 351:
+			case Constant.rewardMsg5:
 				msg = i18n.I18n.__("congrats_5");
 				break;
-			case 595:
+			case Constant.rewardMsg6:
 				msg = i18n.I18n.__("congrats_6");
 				break;
 			// Any other score gives an empty message.

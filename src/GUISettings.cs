@@ -29,7 +29,7 @@ public class GUISettings : MonoBehaviour {
 	
 		if(UserData.instance) {
 			// Missing "music" key defaults to 1, so a fresh install shows music as on.
-			bool toggle = PlayerPrefs.GetInt("music", 1)==1 ? true : false;
+			bool toggle = PlayerPrefs.GetInt(Constant.KEY_PREF_MUSIC, 1)==1 ? true : false;
 			GameObject musicBtn = GameObject.Find("MUSIC_BTN");
 			tk2dUIToggleButton toggleBtn = musicBtn.GetComponent<tk2dUIToggleButton>();
 			toggleBtn.IsOn = toggle;

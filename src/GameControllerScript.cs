@@ -93,7 +93,7 @@ public class GameControllerScript : MonoBehaviour {
             stalker = 0;
             lezard = 0;
             
-            int availableHappy = 0;
+            int typeRotation = 0;
             
             // Each new type appears first at a fixed count: sleepy at 3, stalker at 6, crazy at 9,
             // lezard at 12.
@@ -152,26 +152,26 @@ public class GameControllerScript : MonoBehaviour {
             }else {
                 // Above 16 kiwis, happy gets a random floor of at least total/7. For 21 kiwis that
                 // floor is drawn from 3..9.
-                int minElementSize = UnityEngine.Random.Range(totalKiwis/7, totalKiwis/2);
+                int minHappy = UnityEngine.Random.Range(totalKiwis/7, totalKiwis/2);
                 lezard = UnityEngine.Random.Range(0,totalKiwis/6);
-                happy = UnityEngine.Random.Range(minElementSize,totalKiwis+1-lezard);
+                happy = UnityEngine.Random.Range(minHappy,totalKiwis+1-lezard);
                 sleepy = UnityEngine.Random.Range(0,totalKiwis+1-lezard-happy);
                 stalker = UnityEngine.Random.Range(0,totalKiwis+1-lezard-happy-sleepy);
                 crazy = totalKiwis-lezard-happy-sleepy-stalker;
-                availableHappy = UnityEngine.Random.Range(0,3);
+                typeRotation = UnityEngine.Random.Range(0,3);
             }
             
-            // availableHappy is non-zero only in the branch above; it rotates the crazy, sleepy
+            // typeRotation is non-zero only in the branch above; it rotates the crazy, sleepy
             // and stalker counts among those three types so no type always gets the same share.
-            if(availableHappy==0) {
+            if(typeRotation==0) {
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_CRAZY_ID] = crazy;
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_SLEEPY_ID] = sleepy;
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_STALKER_ID] = stalker;
-            }else if(availableHappy==1) {
+            }else if(typeRotation==1) {
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_CRAZY_ID] = stalker;
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_SLEEPY_ID] = crazy;
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_STALKER_ID] = sleepy;
-            }else if(availableHappy==2) {
+            }else if(typeRotation==2) {
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_CRAZY_ID] = sleepy;
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_SLEEPY_ID] = stalker;
                 UserData.instance.KIWI_LAST_LEVEL[KIWI_STALKER_ID] = crazy;
@@ -383,7 +383,7 @@ public class GameControllerScript : MonoBehaviour {
     }
     
     private void LoadWinScreen() {
-        UnityEngine.Object prefab = Resources.Load("BalloonWin") as GameObject;
+        GameObject prefab = Resources.Load("BalloonWin") as GameObject;
         Instantiate(prefab);
     }
     
@@ -393,7 +393,7 @@ public class GameControllerScript : MonoBehaviour {
     public void AreaRemoved(float areaRemoved) {
         areaRemoved = Mathf.Abs(areaRemoved);
         progress += (areaRemoved / slicer.originalArea);
-        float targetRatio = (((float)targetPercent)/100.0f);
+        float targetRatio = targetPercent/100.0f;
         if(progress>targetRatio && !gameOver && !win) {
             // gameOver is set at once so that a second slice landing in the same frame cannot end
             // the level again.

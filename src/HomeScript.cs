@@ -84,7 +84,7 @@ public class HomeScript : MonoBehaviour
 	
 	public void checkShowCaseIncentive ()
 	{
-		Incentive incentive = RemoteConfigHelper.getIncentiveById ("LOCK");		
+		Incentive incentive = RemoteConfigHelper.getIncentiveById (Constant.INCENTIVE_LOCKER_ID);		
 		if (incentive != null) {			
 			GameObject.Find ("GUI_HOME").SetActive (false);
 			Application.LoadLevelAdditive ("PopupIncentive");

@@ -104,7 +104,7 @@ public class Incentive : IncentiveFormat {
 		// Count of executions recorded for version "1.1"; stays 0 when that version has no entry.
 		var count = 0;
 		foreach(var pair in execCountByVersion ) {
-			if( pair.Key.Equals( "1.1" ) ) {
+			if( pair.Key.Equals( Constant.VERSION_CODE ) ) {
 				count = pair.Value;
 				break;
 			}
@@ -131,7 +131,7 @@ public class Incentive : IncentiveFormat {
 			// assignments are ignored; each accepted step also bumps the "1.1" entry.
 			if( value > 0 && _execCount + 1 == value ) {
 				_execCount ++;
-				updatedAtVersion = "1.1";
+				updatedAtVersion = Constant.VERSION_CODE;
 
 				if(execCountByVersion == null ) {
 					execCountByVersion = new List<KeyValuePair<string, int>>();
@@ -141,7 +141,7 @@ public class Incentive : IncentiveFormat {
 				// rather than edited.
 				for( int i = 0, len = execCountByVersion.Count; i < len ; i ++ ) {
 					var pair = execCountByVersion[i];
-					if( pair.Key.Equals("1.1")){
+					if( pair.Key.Equals(Constant.VERSION_CODE)){
 						pair = new KeyValuePair<string, int>( pair.Key, pair.Value + 1 );
 						execCountByVersion[i] = pair;
 						isRegister = true;
@@ -149,7 +149,7 @@ public class Incentive : IncentiveFormat {
 					}
 				}
 				if( !isRegister ) {
-					var pair = new KeyValuePair<string, int>( "1.1", 1);
+					var pair = new KeyValuePair<string, int>( Constant.VERSION_CODE, 1);
 					execCountByVersion.Add( pair );
 				}
 			}

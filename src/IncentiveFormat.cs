@@ -31,7 +31,7 @@ public class IncentiveFormat {
 	[XmlElement("sc")]
 	public bool showCase = false;
 	[XmlElement("cAt")]
-	public string createdAtVersion = "1.1";
+	public string createdAtVersion = Constant.VERSION_CODE;
 	[XmlElement("uAt")]
 	public string updatedAtVersion;
 	[XmlElement("dAt")]

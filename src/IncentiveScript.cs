@@ -39,7 +39,7 @@ public class IncentiveScript : MonoBehaviour
 	void Start ()
 	{
 		incentives = new List<Incentive> ();
-		Incentive incentivePopup = RemoteConfigHelper.getIncentiveById ("LOCK");
+		Incentive incentivePopup = RemoteConfigHelper.getIncentiveById (Constant.INCENTIVE_LOCKER_ID);
 		if (incentivePopup != null) {
 			incentives.Add (incentivePopup);	
 		} else if (RemoteConfigHelper.Incentives != null) {
@@ -84,7 +84,7 @@ public class IncentiveScript : MonoBehaviour
 		if (!pause) {	
 			// On resume, a completed non-LOCK incentive advances to the next one and thanks the
 			// user; LOCK never advances here.
-			if (incentiveAction.id != "LOCK" && currentExecCount < incentiveAction.execCount) {
+			if (incentiveAction.id != Constant.INCENTIVE_LOCKER_ID && currentExecCount < incentiveAction.execCount) {
 				indexIncentive ++;
 				UpdateIncentive ();
 				// thanks for that

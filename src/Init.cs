@@ -18,10 +18,10 @@ public class Init : MonoBehaviour
 	{
 		float width = Screen.width * Screen.width;
 		float height = Screen.height * Screen.height;
-		float ppi = width + height;
-		ppi = Mathf.Sqrt (ppi);        
+		float diagonalPixels = width + height;
+		diagonalPixels = Mathf.Sqrt (diagonalPixels);        
 		
-		float inches = ppi / Screen.dpi;
+		float inches = diagonalPixels / Screen.dpi;
 
 		return inches;
 	}
@@ -70,14 +70,14 @@ public class Init : MonoBehaviour
 		}	
 
 		MoPubManager moPub = GameObject.Find ("MoPubManager").GetComponent<MoPubManager> ();
-		bool isLanscape;
+		bool isLandscape;
 		// Any failure reading the orientation falls back to portrait ad ids.
 		try {
-			isLanscape = (moPub.GetDeviceDefaultOrientation () == MoPubManager.LANDSCAPE);
+			isLandscape = (moPub.GetDeviceDefaultOrientation () == MoPubManager.LANDSCAPE);
 		} catch (System.Exception) {
-			isLanscape = false;
+			isLandscape = false;
 		}		
-		MoPubHelper.initAdsId (isLanscape);
+		MoPubHelper.initAdsId (isLandscape);
 	}
 
 	void setMobileSettings ()

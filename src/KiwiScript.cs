@@ -451,7 +451,7 @@ public class KiwiScript : MonoBehaviour
                             // The egg hatches after 34 seconds of running timer. With 4 egg
                             // sprites, modulo is 0.25, so sprite i appears once ratio reaches
                             // i*0.25: sprite 1 at 8.5 s, sprite 2 at 17 s, sprite 3 at 25.5 s.
-                            float ratio = passedTime / 34.0f;
+                            float ratio = passedTime / Constant.LEZARD_HATCH_DELAY;
                             float modulo = 1.0f / eggSprites.Length;
 
                             //Check in the eggSprites array if a sprite corresponding to the right step has not yet been apply to the renderer, if so apply it.

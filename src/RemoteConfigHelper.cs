@@ -63,8 +63,8 @@ public class RemoteConfigHelper
 		if (requestingSettingOnParse == false) {
 			requestingSettingOnParse = true;
 			var parameters = new Dictionary<string,object> {
-				{ "platform", "android" },
-				{ "version", "1.1" }
+				{ "platform", Constant.PLATFORM },
+				{ "version", Constant.VERSION_CODE }
 			};
 
 			// The continuation runs when the request completes, possibly off the main thread; a
@@ -115,7 +115,7 @@ public class RemoteConfigHelper
 			// Every known incentive is first marked deleted; the ones still present in the
 			// response get the mark cleared below, so counters survive an update.
 			foreach (Incentive oldInc in Incentives) {
-				oldInc.deletedAtVersion = "1.1";
+				oldInc.deletedAtVersion = Constant.VERSION_CODE;
 			}
 		}
 
@@ -140,16 +140,16 @@ public class RemoteConfigHelper
 			incentive.currency = (int)((long)e [INCENTIVE_CURRENCY_KEY]);
 			incentive.lifetime = (int)((long)e [INCENTIVE_LIFETIME_KEY]);
 			incentive.param = (Dictionary<string, object>)e [INCENTIVE_PARAMETERS_KEY];
-			object order;
+			object value;
 			// Order, accessibility and showcase are optional; when absent the previous values of a
 			// reused incentive are kept.
-			if(e.TryGetValue(INCENTIVE_ORDERS_KEY,out order)) {
-				incentive.order = (int)((long)order);
+			if(e.TryGetValue(INCENTIVE_ORDERS_KEY,out value)) {
+				incentive.order = (int)((long)value);
 			}
-			if(e.TryGetValue(INCENTIVE_ACCESSIBILITY_KEY,out order)) {
-				incentive.accessibility = (string)order;
+			if(e.TryGetValue(INCENTIVE_ACCESSIBILITY_KEY,out value)) {
+				incentive.accessibility = (string)value;
 			}
-			if(e.TryGetValue(INCENTIVE_SHOWCASE,out order)) {
+			if(e.TryGetValue(INCENTIVE_SHOWCASE,out value)) {
 				// Only the presence of the showcase key matters; its value is ignored.
 				incentive.showCase = true;
 			}
@@ -221,12 +221,12 @@ public class RemoteConfigHelper
 	/// </summary>
 	/// <returns>The incentives format.</returns>
 	private static List<IncentiveFormat> getIncentivesFormat() {
-		List<IncentiveFormat> hits = new List<IncentiveFormat>();
+		List<IncentiveFormat> formats = new List<IncentiveFormat>();
 		// Throws if Incentives is still null.
 		foreach(Incentive current in Incentives) {
-			hits.Add(current.toIncentiveFormat());
+			formats.Add(current.toIncentiveFormat());
 		}
-		return hits;
+		return formats;
 	}
 
 	/// <summary>

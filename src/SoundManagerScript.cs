@@ -278,7 +278,7 @@ public class SoundManagerScript : MonoBehaviour
 		}
 	}
 	
-	public void SetAmbiantOn(Boolean theBool)
+	public void SetAmbiantOn(Boolean value)
 	{
 		GameObject sound = GetOrCreateObjectWithName("AmbiantSound");
 		AudioSource theAudioSource = GetOrCreateAudioSource(sound);
@@ -286,12 +286,12 @@ public class SoundManagerScript : MonoBehaviour
 		if(theAudioSource)
 		{				
 			string animationName;
-			if(theBool)
+			if(value)
 			{
 				animationName = "AudioFadeInToMaxVolume";
 				// Ambient random sounds start 5 seconds after fade-in and then repeat every 10
 				// seconds until the ambience is faded out.
-				InvokeRepeating("PlayInGameRandomSound", 5, 10);
+				InvokeRepeating("PlayInGameRandomSound", 5, Constant.RANDOM_INGAME_SOUNDS_DELAY);
 			}else 
 			{
 				animationName = "AudioFadeOutFromMaxVolume";
@@ -347,7 +347,7 @@ public class SoundManagerScript : MonoBehaviour
 	private IEnumerator AudioFadeOutFromMaxVolume(ArrayList parameters)
 	{
 		AudioSource audioSource = (AudioSource)parameters[0];
-		float currentVolume = (float)parameters[1];
+		float maxVolume = (float)parameters[1];
 		
 		// A source that is already silent is not paused and the fade returns at once.
 		if (audioSource.volume > 0) //doesn't wait
@@ -358,7 +358,7 @@ public class SoundManagerScript : MonoBehaviour
 			
 			// Starts from the passed maximum, not the current volume, so a partly faded source
 			// jumps up first. 0.3 / 0.05 / 10 gives a 0.0167 s wait per step.
-			for (float v = currentVolume; v >= 0; v -= fadeStep)
+			for (float v = maxVolume; v >= 0; v -= fadeStep)
 			{
 				audioSource.volume = v;
 				yield return StartCoroutine(CoroutineUtilities.WaitForRealTime(timeStep));
@@ -606,10 +606,10 @@ public class SoundManagerScript : MonoBehaviour
 		if(UserData.instance.SoundFXON)
 		{
 			int randomNumber = UnityEngine.Random.Range(0, 2);
-			GameObject interfaceClicMenu = GameObject.Find("KiwiCrushed");
-			AudioSource clicAS = interfaceClicMenu.GetComponent<AudioSource>();
-			clicAS.clip = (AudioClip)interfaceClicHorsEcranRumbleClips[randomNumber];
-			clicAS.Play();			
+			GameObject kiwiCrushed = GameObject.Find("KiwiCrushed");
+			AudioSource crushedAS = kiwiCrushed.GetComponent<AudioSource>();
+			crushedAS.clip = (AudioClip)interfaceClicHorsEcranRumbleClips[randomNumber];
+			crushedAS.Play();			
 		}
 	}
 	

@@ -136,8 +136,8 @@ public class TwoTouchesScript : MonoBehaviour {
 		Vector2 targetPoint = Vector2.MoveTowards(p2, p1, -100);
 		int layerMask = 1 << LayerMask.NameToLayer("Kiwis"); 
 
-		RaycastHit2D hits = Physics2D.Linecast(originPoint,targetPoint,layerMask);
-		if(hits.collider != null)
+		RaycastHit2D hit = Physics2D.Linecast(originPoint,targetPoint,layerMask);
+		if(hit.collider != null)
 		{
 			return true;
 		}
@@ -167,10 +167,7 @@ public class TwoTouchesScript : MonoBehaviour {
 		currentFlagSprite = currentFlag.GetComponent<tk2dSprite>();
 		SoundManagerScript.instance.PlayInterfaceClicInGame ();
 		
-		Color color = currentFlagSprite.color;
-		color = Color.white;
-
-		currentFlagSprite.color = color;
+		currentFlagSprite.color = Color.white;
 	}
 
 	Vector3 getTouchPos() {
@@ -247,7 +244,7 @@ public class TwoTouchesScript : MonoBehaviour {
 
 		// pause button collider
 		if (tutorialMode == false) {
-			// The pause collider only exists outside tutorial; OnGUI reads it only then too.
+			// The pause collider only exists outside tutorial; CheckGUITouch reads it only then too.
 			pauseCollider2D = PauseButton.GetComponent<BoxCollider2D>().collider2D;
 		}
 	}
@@ -282,7 +279,7 @@ public class TwoTouchesScript : MonoBehaviour {
 			GameObject wall = new GameObject("Wall");
 			wall.transform.position = Vector3.zero;
 			wall.tag = "Obstacle";
-			WallBuilder builder = wall.AddComponent<WallBuilder>() as WallBuilder;
+			WallBuilder builder = wall.AddComponent<WallBuilder>();
 				builder.tutorialMode = this.tutorialMode;
 				// Stays disabled until initWithPoints, which enables it and lays the stones.
 				builder.enabled = false;

@@ -120,23 +120,23 @@ public class UserData : MonoBehaviour {
 				switch(lg)
 				{
 					case SystemLanguage.French :
-						languageId = "1";
+						languageId = Constant.LANGUAGE_ID_FRENCH;
 					break;
 					case SystemLanguage.Japanese :
-						languageId = "3";
+						languageId = Constant.LANGUAGE_ID_JAPANESE;
 					break;
 					case SystemLanguage.German :
-						languageId = "4";
+						languageId = Constant.LANGUAGE_ID_GERMAN;
 					break;
 					case SystemLanguage.Portuguese :
-						languageId = "5";
+						languageId = Constant.LANGUAGE_ID_PORTUGUESE;
 					break;
 					case SystemLanguage.Spanish :
-						languageId = "6";
+						languageId = Constant.LANGUAGE_ID_SPANISH;
 					break;
 					// Any language not listed is sent as "2".
 					default :
-						languageId = "2";
+						languageId = Constant.LANGUAGE_ID_ENGLISH;
 					break;
 				}
 			}
@@ -148,8 +148,8 @@ public class UserData : MonoBehaviour {
 	#region Save and Load
 	public void LoadDatas()
 	{
-		MusicON = (PlayerPrefs.GetInt("music", 1)==1)?true:false;
-		SoundFXON = (PlayerPrefs.GetInt("sound", 1)==1)?true:false;
+		MusicON = (PlayerPrefs.GetInt(Constant.KEY_PREF_MUSIC, 1)==1)?true:false;
+		SoundFXON = (PlayerPrefs.GetInt(Constant.KEY_PREF_SOUND, 1)==1)?true:false;
 
 		HappyKnown = (PlayerPrefs.GetInt(KEY_HAPPY_KNOWN, 0)==1)?true:false;
 		CrazyKnown =  (PlayerPrefs.GetInt(KEY_CRAZY_KNOWN, 0)==1)?true:false;
@@ -161,7 +161,7 @@ public class UserData : MonoBehaviour {
 		Language = Application.systemLanguage;
 
 		try{
-			FileStream stream = File.Open(Application.persistentDataPath+"/User.xml", FileMode.Open);
+			FileStream stream = File.Open(Application.persistentDataPath+Constant.PLAYER_INFO, FileMode.Open);
 			if(stream != null){
 				UserFormatData ufd = readLocalXML(stream);
 				if(ufd != null){
@@ -208,16 +208,12 @@ public class UserData : MonoBehaviour {
 	private UserFormatData readLocalXML(Stream stream){
 		try{
 			XmlSerializer serializer = new XmlSerializer(typeof(UserFormatData));
-			UserFormatData ufd;
-
 			XmlReaderSettings settings = new XmlReaderSettings();
 			// No resolver, so the save file cannot pull in outside entities or DTDs.
 			settings.XmlResolver = null;
 			XmlReader reader = XmlReader.Create(stream, settings);
             
-			ufd = serializer.Deserialize(reader) as UserFormatData;
-			
-			return ufd;
+			return serializer.Deserialize(reader) as UserFormatData;
 		}catch(System.Exception){
 		}
 		
@@ -234,7 +230,7 @@ public class UserData : MonoBehaviour {
 	public void Save(){
 		XmlSerializer serializer = new XmlSerializer(typeof(UserFormatData));
 		// File.Create overwrites the whole file, so every field must be copied into ufd each time.
-		FileStream stream = File.Create(Application.persistentDataPath+"/User.xml");
+		FileStream stream = File.Create(Application.persistentDataPath+Constant.PLAYER_INFO);
 
 		UserFormatData ufd = new UserFormatData();
 			ufd.highScore = HighScore;
@@ -291,7 +287,7 @@ public class UserData : MonoBehaviour {
 		parseUser["localId"] = languageId;
 
 		parseUser["app_version"] = Common.AppVersion();
-		parseUser["platform"] = "android";
+		parseUser["platform"] = Constant.PLATFORM;
 
 		try{
 			// Sent without waiting; the result is not checked.
@@ -361,9 +357,9 @@ public class UserData : MonoBehaviour {
 		set{ 
 			_music = value;
 			if(_music){
-				PlayerPrefs.SetInt("music", 1);
+				PlayerPrefs.SetInt(Constant.KEY_PREF_MUSIC, 1);
 			}else{
-				PlayerPrefs.SetInt("music", 0);
+				PlayerPrefs.SetInt(Constant.KEY_PREF_MUSIC, 0);
 			}
 
 
@@ -377,9 +373,9 @@ public class UserData : MonoBehaviour {
 		set{ 
 			_sound = value;
 			if(_sound){
-				PlayerPrefs.SetInt("sound", 1);
+				PlayerPrefs.SetInt(Constant.KEY_PREF_SOUND, 1);
 			}else{
-				PlayerPrefs.SetInt("sound", 0);
+				PlayerPrefs.SetInt(Constant.KEY_PREF_SOUND, 0);
 			}
 			
 			PlayerPrefs.Save ();

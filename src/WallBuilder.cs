@@ -44,7 +44,7 @@ public class WallBuilder : MonoBehaviour {
 
 			zOrder = 0;
 			rng = new CryptoRandom();
-			clapasSprites = (Sprite[])Resources.LoadAll<Sprite>("clapas");
+			clapasSprites = Resources.LoadAll<Sprite>("clapas");
 
 			this.enabled = true;
 			this.gameObject.layer = LayerMask.NameToLayer("Walls");

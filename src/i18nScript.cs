@@ -15,13 +15,13 @@ public class i18nScript : MonoBehaviour {
 	/// </summary>
 	public void UpdateLabel(){
 		TextMesh tm = GetComponent<TextMesh>();
-		string defaultKey = i18n.I18n.__(key);
+		string label = i18n.I18n.__(key);
 
 
 		// -1 means no wrapping.
 		if(wrapLenght != -1)
 		{
-			defaultKey = Common.splitString(defaultKey, wrapLenght);
+			label = Common.splitString(label, wrapLenght);
 		}
 
 		if(tm != null){ //3d text mesh
@@ -38,13 +38,13 @@ public class i18nScript : MonoBehaviour {
 
 			// An empty key leaves the text set in the scene as it is.
 			if(key != string.Empty){
-				tm.text = defaultKey;
+				tm.text = label;
 			}
 		}else{
 			tk2dTextMesh ttm = GetComponent<tk2dTextMesh>();
 			if(ttm != null){ // bitmap font text mesh
 				if(key != string.Empty){
-					ttm.text = defaultKey;
+					ttm.text = label;
 				}
 
 				if(UserData.instance.Language == SystemLanguage.Japanese){

@@ -8,7 +8,7 @@ namespace i18n
 	class RU
 	{
 		/// <summary>
-		/// Empty on purpose of the shown code; callers must handle missing keys.
+		/// Empty on purpose; callers must handle missing keys.
 		/// </summary>
 		public static Dictionary<string, string> strings = new Dictionary<string, string> {
 		};
