@@ -32,7 +32,7 @@ public class BestScoreScript : MonoBehaviour {
 
 	private float smoothTime = 30;
 
-	private GameObject ballounPrefab;
+	private GameObject balloonPrefab;
 
 
 	
@@ -42,7 +42,7 @@ public class BestScoreScript : MonoBehaviour {
 		counterScript.Receiver = this;
 		anim = KiwiNumLabel.GetComponent<Animation>();
 
-		ballounPrefab = (GameObject)Resources.Load("BalloonBestScore");
+		balloonPrefab = (GameObject)Resources.Load("BalloonBestScore");
 	}
 	
 	private void Start()
@@ -99,7 +99,7 @@ public class BestScoreScript : MonoBehaviour {
 	{
 		for(int i=0; i < balloonCount; ++i)
 		{
-			var newBalloon = (GameObject)Instantiate(ballounPrefab);
+			var newBalloon = (GameObject)Instantiate(balloonPrefab);
 			// Each later balloon sits nearer the camera in z, so later ones draw in front.
 			newBalloon.transform.position = new Vector3( StartPoints[i].x, StartPoints[i].y, -5 - i*1.5f );
 

@@ -142,15 +142,15 @@ public class BuyScript : MonoBehaviour {
 	}
 	
 	public void buyBtnDown(tk2dUIItem sender) {
-		tk2dSlicedSprite[] srite = sender.GetComponentsInChildren<tk2dSlicedSprite>();
-		foreach (var item in srite) {
+		tk2dSlicedSprite[] sprites = sender.GetComponentsInChildren<tk2dSlicedSprite>();
+		foreach (var item in sprites) {
 			item.color = Color.gray;
 		}
 	}
 	
 	public void buyBtnUp(tk2dUIItem sender) {
-		tk2dSlicedSprite[] srite = sender.GetComponentsInChildren<tk2dSlicedSprite>();
-		foreach (var item in srite) {
+		tk2dSlicedSprite[] sprites = sender.GetComponentsInChildren<tk2dSlicedSprite>();
+		foreach (var item in sprites) {
 			item.color = Color.white;
 		}
 	}

@@ -69,7 +69,7 @@ public class GUISettings : MonoBehaviour {
 	}
 	
 	public void Note() {
-		Application.OpenURL("https://play.google.com/store/apps/details?id=com.evdevex.kiwiclapas");
+		Application.OpenURL(Constant.URL_APP_ANDROID);
 	}
 	
 	public void Invite() {
@@ -78,8 +78,8 @@ public class GUISettings : MonoBehaviour {
 	
 	public void Contact() {
 		string toEmailEncoded = MyEscapeURL(i18n.I18n.__("contact_email"));
-		string bodySubjectEncoded = MyEscapeURL(i18n.I18n.__("contact_subject"));
-		bodySubjectEncoded += " ANDROID";
+		string subjectEncoded = MyEscapeURL(i18n.I18n.__("contact_subject"));
+		subjectEncoded += " ANDROID";
 		
 		string bodyText = "\n";
 		bodyText += Common.AppVersion() + "\n";
@@ -89,7 +89,7 @@ public class GUISettings : MonoBehaviour {
 		
 		string bodyEncoded = MyEscapeURL (bodyText);
 		
-		Application.OpenURL(string.Format("mailto:{0}?subject={1}&body={2}", toEmailEncoded, bodySubjectEncoded, bodyEncoded));
+		Application.OpenURL(string.Format("mailto:{0}?subject={1}&body={2}", toEmailEncoded, subjectEncoded, bodyEncoded));
 	}
 	
 	private string MyEscapeURL (string url) {
@@ -101,16 +101,14 @@ public class GUISettings : MonoBehaviour {
 	public void BtnPressed(tk2dUIItem sender) {
 		tk2dSprite[] sprites = sender.GetComponentsInChildren<tk2dSprite>();
 		foreach(tk2dSprite sprite in sprites) {
-			Color color = Color.gray;
-			sprite.color = color;
+			sprite.color = Color.gray;
 		}
 	}
 	
 	public void BtnReleased(tk2dUIItem sender) {
 		tk2dSprite[] sprites = sender.GetComponentsInChildren<tk2dSprite>();
 		foreach(tk2dSprite sprite in sprites) {
-			Color color = Color.white;
-			sprite.color = color;
+			sprite.color = Color.white;
 		}
 		// Releasing any button re-enables home scrolling, not only the dialog buttons.
 		homeScript.ScrollEnabled = true;
@@ -135,8 +133,7 @@ public class GUISettings : MonoBehaviour {
 	}
 	
 	public void PlayInterfaceClicSound() {
-		SoundManagerScript sManager = SoundManagerScript.instance;
-		sManager.PlayInterfaceClicMenu(0);
+		SoundManagerScript.instance.PlayInterfaceClicMenu(0);
 	}
 	
 	void Update() {

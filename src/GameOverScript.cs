@@ -117,7 +117,7 @@ public class GameOverScript : MonoBehaviour {
   
         // The new cloud is copied from a random cloud already in the list, so the list must never
         // be empty.
-        GameObject newCloud =  clouds [UnityEngine.Random.Range (0,clouds.Count)];
+        GameObject sourceCloud =  clouds [UnityEngine.Random.Range (0,clouds.Count)];
         // Clouds spawn in the lower 60% of the screen height, measured in pixels and then
         // converted to world y.
         float maxAlt = Screen.height * 0.6f;
@@ -125,15 +125,15 @@ public class GameOverScript : MonoBehaviour {
         float alt = Camera.main.ScreenToWorldPoint(new Vector3(0,randomAlt,0)).y;
         
         Vector3 pos = new Vector3(-20, alt, 5);
-        GameObject nc = (GameObject) Instantiate(newCloud, pos, Quaternion.identity);
+        GameObject newCloud = (GameObject) Instantiate(sourceCloud, pos, Quaternion.identity);
         
-        nc.transform.localScale = Vector2.one * UnityEngine.Random.Range(0.5f, 1f);
-        nc.transform.parent = ParentCloud.transform;
-        tk2dSprite spr = nc.GetComponent<tk2dSprite>();
+        newCloud.transform.localScale = Vector2.one * UnityEngine.Random.Range(0.5f, 1f);
+        newCloud.transform.parent = ParentCloud.transform;
+        tk2dSprite spr = newCloud.GetComponent<tk2dSprite>();
         // Sorting order 0 or 2 puts each cloud either behind or in front of whatever draws at 1.
         spr.SortingOrder = UnityEngine.Random.Range(0,2)==0 ? 0 : 2;
         
-        clouds.Add (nc);
+        clouds.Add (newCloud);
 
 		
 	}

@@ -110,8 +110,8 @@ public class HoleScript : MonoBehaviour
 			elapsedTime += dt;			
 			// Per-frame steps that cover the full move and full hole size in duration seconds; at
 			// 30 fps and 0.6 s, hole size drops 20/0.6/30 ≈ 1.11 per frame.
-			float newXPos = (targetLocation.x / duration) * dt;
-			float newYPos = (targetLocation.y / duration) * dt;			
+			float stepX = (targetLocation.x / duration) * dt;
+			float stepY = (targetLocation.y / duration) * dt;			
 			float hsMoveSpeed = (HoleSizeOpened / duration) * dt;			
 			if (show) {
 				currentHoleSize -= hsMoveSpeed;
@@ -131,7 +131,7 @@ public class HoleScript : MonoBehaviour
 					}
 					// The hole slides from the origin toward targetLocation in step with the
 					// closing, arriving as size reaches zero.
-					this.transform.position = new Vector3 (this.transform.position.x + newXPos, this.transform.position.y + newYPos, originalPos.z);				
+					this.transform.position = new Vector3 (this.transform.position.x + stepX, this.transform.position.y + stepY, originalPos.z);				
 					meshFilter.mesh.vertices = meshVertices;			
 				}
 				
@@ -150,7 +150,7 @@ public class HoleScript : MonoBehaviour
 							meshVertices [i] = Vector3.MoveTowards (v, Vector3.zero, hsMoveSpeed * -1);
 						}
 					}
-					this.transform.position = new Vector3 (this.transform.position.x - newXPos, this.transform.position.y - newYPos, originalPos.z);			
+					this.transform.position = new Vector3 (this.transform.position.x - stepX, this.transform.position.y - stepY, originalPos.z);			
 					meshFilter.mesh.vertices = meshVertices;			
 				}
 			}

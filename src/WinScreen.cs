@@ -93,7 +93,7 @@ public class WinScreen : MonoBehaviour {
 		if (guiScript.Score > UserData.instance.HighScore) {
 			// These are the scores of levels 8, 12, 16, 21, 27 and 35 (n(n+1)/2 - n); a new high
 			// score at one of them shows the Congrats scene instead of moving on.
-			if(guiScript.Score == 28 || guiScript.Score == 66 || guiScript.Score == 120 || guiScript.Score == 210 || guiScript.Score == 351 || guiScript.Score == 595){
+			if(guiScript.Score == Constant.rewardMsg1 || guiScript.Score == Constant.rewardMsg2 || guiScript.Score == Constant.rewardMsg3 || guiScript.Score == Constant.rewardMsg4 || guiScript.Score == Constant.rewardMsg5 || guiScript.Score == Constant.rewardMsg6){
 				Application.LoadLevelAdditive("Congrats");
 			}else{
 				Invoke("LoadNextLevel", 2f);
@@ -109,29 +109,29 @@ public class WinScreen : MonoBehaviour {
 	}
 
 	void PuffThisKiwi(KiwiScript kiwi, int place, int zOrder){
-		string instance = string.Empty;
+		string prefabName = string.Empty;
 		switch(kiwi.kType){
 			case KiwiScript.KIWI_TYPE.Happy:
-				instance = Random.Range(0, 2) == 0 ? "KiwiHappy" : "KiwiHappy2";
+				prefabName = Random.Range(0, 2) == 0 ? "KiwiHappy" : "KiwiHappy2";
 				break;
 			case KiwiScript.KIWI_TYPE.Crazy:
-				instance = Random.Range(0, 2) == 0 ? "KiwiCrazy" : "KiwiCrazy2";
+				prefabName = Random.Range(0, 2) == 0 ? "KiwiCrazy" : "KiwiCrazy2";
 				break;
 			case KiwiScript.KIWI_TYPE.Sleepy:
-				instance = Random.Range(0, 2) == 0 ? "KiwiSleepy" : "KiwiSleepy2";
+				prefabName = Random.Range(0, 2) == 0 ? "KiwiSleepy" : "KiwiSleepy2";
 				break;
 			case KiwiScript.KIWI_TYPE.Stalker:
-				instance = Random.Range(0, 2) == 0 ? "KiwiStalker" : "KiwiStalker2";
+				prefabName = Random.Range(0, 2) == 0 ? "KiwiStalker" : "KiwiStalker2";
 				break;
 		}
 		
 		// Kiwi types with no case here, like Lezard, get no icon.
-		if(!string.IsNullOrEmpty(instance)){
+		if(!string.IsNullOrEmpty(prefabName)){
 			string placeName = string.Format("Place{0}", place+1);
 			GameObject kiwiPlace = GameObject.Find(placeName);
 
-			GameObject tmpKiwi = (GameObject)Resources.Load(instance);
-			GameObject kiwiInstance = (Instantiate(tmpKiwi, kiwiPlace.transform.position, Quaternion.identity)) as GameObject;
+			GameObject kiwiPrefab = (GameObject)Resources.Load(prefabName);
+			GameObject kiwiInstance = (Instantiate(kiwiPrefab, kiwiPlace.transform.position, Quaternion.identity)) as GameObject;
 			kiwiInstance.transform.parent = kiwiPlace.transform;
 			kiwiInstance.GetComponent<tk2dSprite>().renderer.sortingLayerName = "GUI";
 			kiwiInstance.GetComponent<tk2dSprite>().SortingOrder = 2+zOrder;
