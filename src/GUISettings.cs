@@ -64,8 +64,10 @@ public class GUISettings : MonoBehaviour {
 		// in view; z = -30 keeps it in front.
 		GameObject confirmPrefabInstance = (GameObject) Object.Instantiate (confirmPrefab, new Vector3(Camera.main.transform.position.x, 0, -30), Quaternion.identity);
 		confirmPrefabInstance.GetComponent<ConfirmScript>().InitWithKeyAndLineCount("confirm_reset", 2);
-		// Scrolling stays off until CancelPressed or ConfirmPressed turns it back on.
+		// Scrolling stays off until CancelPressed or ConfirmPressed turns it back on, even when the
+		// press that opened the dialog was over the scroll view.
 		homeScript.ScrollEnabled = false;
+		homeScript.scrollViewPressed = false;
 	}
 	
 	public void Note() {

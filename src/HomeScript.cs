@@ -336,5 +336,6 @@ public class HomeScript : MonoBehaviour
 	}
 
 	private BoxCollider2D[] listBoxCollider;
-	private bool scrollViewPressed;
+	[HideInInspector]
+	public bool scrollViewPressed;
 }

@@ -186,10 +186,15 @@ public class ScreenTests {
 
 		HomeScript home = GameObject.Find("Home").GetComponent<HomeScript>();
 		settings = home.settings;
+		GameObject.Find("ScrollItem").transform.position = new Vector3(-1.5f, 0, 0);
+		Drag(270, 270);
 		settings.InitGame();
 		Host.Frame();
 		Assert.Equal("Your progress will be lost.", GameObject.Find("ConfirmPrefab(Clone)").GetComponentInChildren<TextMesh>().text);
 		Assert.False(home.ScrollEnabled);
+		Drag(100, 600);
+		Host.Frames(30);
+		Assert.Equal(0f, CamX());
 		Dialog(false);
 		Assert.Null(GameObject.Find("ConfirmPrefab(Clone)"));
 		Assert.Equal(12, UserData.instance.HighScore);
